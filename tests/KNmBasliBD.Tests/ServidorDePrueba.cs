@@ -4,13 +4,15 @@ namespace KNmBasliBD.Tests
     using System.Net;
     using System.Net.Sockets;
     using KNmBasliWCF;
+    using Xunit;
 
-    //Levanta el stand-in en un puerto libre de 127.0.0.1 y un KNmBasli conectado a el
+    //Levanta el stand-in en un puerto libre de 127.0.0.1 y un KNmBasli conectado a el con el usuario "ana"
     public class ServidorDePrueba : IDisposable
     {
         public ServicioKNmBasli Servicio = new ServicioKNmBasli();
         public ServidorNetTcp Servidor;
         public KNmBasli Cliente = new KNmBasli();
+        public string Direccion;
 
         public ServidorDePrueba()
         {
@@ -20,7 +22,9 @@ namespace KNmBasliBD.Tests
             libre.Stop();
             Servidor = new ServidorNetTcp(puerto, Servicio);
             Servidor.Iniciar();
-            Cliente.Set_Appserver("net.tcp://localhost:" + puerto + "/", "KNmBasliWCF");
+            Direccion = "net.tcp://localhost:" + puerto + "/";
+            Cliente.Set_Appserver(Direccion, "KNmBasliWCF");
+            Assert.Equal(0, Ingresar("ana"));
         }
 
         public int Ingresar(string usuario)
@@ -28,6 +32,13 @@ namespace KNmBasliBD.Tests
             object datos;
             string error;
             return Cliente.ProgramLogin(new object[] { usuario, "clave" }, out datos, out error);
+        }
+
+        //Cae el servidor con sus conexiones y vuelve a escuchar en el mismo puerto
+        public void Reiniciar()
+        {
+            Servidor.Detener();
+            Servidor.Iniciar();
         }
 
         public void Dispose()
