@@ -10,7 +10,7 @@ namespace KNmBasliWCF
     public class ServicioKNmBasli : IKNmBasliWCF
     {
         Dictionary<string, object[]> proveedores = new Dictionary<string, object[]>();
-        public List<object> Usuarios = new List<object>();
+        public List<string> Usuarios = new List<string>();
         public List<string> Salidas = new List<string>();
         public object[] Empresa;
 

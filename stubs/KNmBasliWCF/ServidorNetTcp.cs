@@ -106,6 +106,8 @@ namespace KNmBasliWCF
             finally
             {
                 conexion.Close();
+                lock (conexiones)
+                    conexiones.Remove(conexion);
             }
         }
 

@@ -38,7 +38,7 @@ namespace KNmBasliBD.Tests
                 object datos;
                 string error;
                 Assert.Equal(0, prueba.Cliente.EjecutarSQL(new object[] { "select 1" }, out datos, out error));
-                Assert.Equal(new object[] { "ana", "ana", "ana" }, prueba.Servicio.Usuarios);
+                Assert.Equal(new[] { "ana", "ana", "ana" }, prueba.Servicio.Usuarios);
             }
         }
 
