@@ -1,6 +1,7 @@
 namespace KNmBasliBD.Tests
 {
     using System;
+    using System.Runtime.InteropServices;
     using Xunit;
 
     public class DataSnapTests
@@ -25,6 +26,10 @@ namespace KNmBasliBD.Tests
                 Assert.Equal("", parametros);
 
                 Assert.Equal("CLIENTES", prueba.Cliente.AS_GetProviderNames());
+
+                //Vencido el tiempo de espera el servidor pudo aplicarlo ya: no se aplica otra vez
+                prueba.Demorar();
+                Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => prueba.Cliente.AS_ApplyUpdates("CLIENTES", new object[] { "Eva" }, -1, out errores, ref dueno)).Message);
             }
         }
 

@@ -1,6 +1,7 @@
 namespace KNmBasliBD.Tests
 {
     using System;
+    using System.Runtime.InteropServices;
     using Xunit;
 
     public class KactusTests
@@ -15,6 +16,10 @@ namespace KNmBasliBD.Tests
                 Assert.Equal(1, prueba.Cliente.EjecutarSQL(new object[] { "", 5 }, out datos, out error));
                 Assert.Equal(new object[] { "", 1 }, (object[])datos);
                 Assert.Equal("Instruccion SQL vacia", error);
+
+                //Vencido el tiempo de espera el servidor pudo ejecutarla ya: no se ejecuta otra vez
+                prueba.Demorar();
+                Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => prueba.Cliente.EjecutarSQL(new object[] { "insert" }, out datos, out error)).Message);
             }
         }
 

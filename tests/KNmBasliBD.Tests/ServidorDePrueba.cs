@@ -3,6 +3,9 @@ namespace KNmBasliBD.Tests
     using System;
     using System.Net;
     using System.Net.Sockets;
+    using System.Reflection;
+    using System.ServiceModel;
+    using System.Threading;
     using KNmBasliWCF;
     using Xunit;
 
@@ -39,6 +42,22 @@ namespace KNmBasliBD.Tests
         {
             Servidor.Detener();
             Servidor.Iniciar();
+        }
+
+        //Como un servidor lento: el canal del cliente espera un segundo y el servicio queda retenido tres
+        public void Demorar()
+        {
+            ((IContextChannel)typeof(KNmBasli).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Cliente)).OperationTimeout = TimeSpan.FromSeconds(1);
+            ManualResetEventSlim retenido = new ManualResetEventSlim();
+            new Thread(() =>
+            {
+                lock (Servicio)
+                {
+                    retenido.Set();
+                    Thread.Sleep(3000);
+                }
+            }) { IsBackground = true }.Start();
+            retenido.Wait();
         }
 
         public void Dispose()

@@ -100,12 +100,7 @@ namespace KNmBasliBD
             }
             catch (System.TimeoutException e)
             {
-                InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
-                object _ret_AS_ApplyUpdates = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (_ret_AS_ApplyUpdates == null)
-                    return System.DBNull.Value;
-                else
-                    return _ret_AS_ApplyUpdates;
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);//El servidor pudo aplicarlo ya: no se repite
             }
             catch (Exception e)
             {
@@ -543,12 +538,7 @@ namespace KNmBasliBD
             }
             catch (System.TimeoutException e)
             {
-                InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
-                object[] _pDataIN = (object[])pDataIN;
-                object[] _pDataOUT;
-                int _ret_EjecutarSQL = com.EjecutarSQL(_pDataIN, out _pDataOUT, out pStError);
-                pDataOUT = _pDataOUT;
-                return _ret_EjecutarSQL;
+                throw new COMException(e.GetType().FullName + "  " + Message);//El servidor pudo ejecutarla ya: no se repite
             }
             catch (Exception e)
             {
