@@ -17,6 +17,11 @@ namespace KNmBasliBD.Tests
 
                 Assert.Equal(1, prueba.Cliente.ProgramLogin(new object[] { "", "clave" }, out datos, out error));
                 Assert.Equal("Usuario vacio: ingreso rechazado", error);
+
+                //Sin servidor el ingreso tambien falla, con el error de la conexion
+                prueba.Servidor.Detener();
+                Assert.Equal(1, prueba.Cliente.ProgramLogin(new object[] { "luis", "clave" }, out datos, out error));
+                Assert.NotEqual("", error);
             }
         }
 
@@ -27,6 +32,13 @@ namespace KNmBasliBD.Tests
             {
                 prueba.Cliente.Dispose();
                 Assert.Contains("ObjectDisposedException", Assert.Throws<COMException>(() => prueba.Cliente.BuscarFechaServidor()).Message);
+
+                //Caida la sesion el canal queda abierto y cerrarlo falla: se aborta
+                prueba.Cliente.Set_Appserver(prueba.Direccion, "KNmBasliWCF");
+                prueba.Ingresar("ana");
+                prueba.Reiniciar();
+                Assert.Throws<COMException>(() => prueba.Cliente.BuscarFechaServidor());
+                prueba.Cliente.Dispose();
 
                 prueba.Cliente.Set_Appserver(prueba.Direccion, "KNmBasliWCF");
                 prueba.Servidor.Detener();

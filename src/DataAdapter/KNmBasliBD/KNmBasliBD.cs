@@ -66,7 +66,14 @@ namespace KNmBasliBD
                 if (((IClientChannel)com).State == CommunicationState.Faulted)
                     ((IClientChannel)com).Abort();
                 else
-                    ((IClientChannel)com).Close();
+                    try
+                    {
+                        ((IClientChannel)com).Close();
+                    }
+                    catch (CommunicationException)
+                    {
+                        ((IClientChannel)com).Abort();//Sesion caida sin canal en falla
+                    }
             }
         }
         #endregion
@@ -328,13 +335,13 @@ namespace KNmBasliBD
                 p_data_out = (object)0;
                 p_txtError = e.Message;
                 
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException e)
             {
                 p_data_out = (object)0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
