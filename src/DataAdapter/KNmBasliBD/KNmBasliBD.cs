@@ -181,8 +181,7 @@ namespace KNmBasliBD
 
             try
             {
-                object _ret_AS_DataRequest = com.AS_DataRequest(ProviderName, _param);
-                return _ret_AS_DataRequest;
+                return com.AS_DataRequest(ProviderName, _param);
             }
             catch (System.ServiceModel.FaultException e)
             {
@@ -191,8 +190,7 @@ namespace KNmBasliBD
             catch (System.ServiceModel.CommunicationException e)
             {
                 InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
-                object _ret_AS_DataRequest = com.AS_DataRequest(ProviderName, _param);
-                return _ret_AS_DataRequest;
+                return com.AS_DataRequest(ProviderName, _param);
 
 
             }
@@ -210,8 +208,7 @@ namespace KNmBasliBD
         {
             try
             {
-                object _ret_AS_GetProviderNames = com.AS_GetProviderNames();
-                return _ret_AS_GetProviderNames;
+                return com.AS_GetProviderNames();
             }
             catch (System.ServiceModel.FaultException e)
             {
@@ -220,8 +217,7 @@ namespace KNmBasliBD
             catch (System.ServiceModel.CommunicationException e)
             {
                 InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
-                object _ret_AS_GetProviderNames = com.AS_GetProviderNames();
-                return _ret_AS_GetProviderNames;
+                return com.AS_GetProviderNames();
 
             }
             catch (System.TimeoutException e)
@@ -238,8 +234,7 @@ namespace KNmBasliBD
         {
             try
             {
-                object _ret_AS_GetParams = com.AS_GetParams(ProviderName, ref OwnerData);
-                return _ret_AS_GetParams;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException e)
             {
@@ -248,8 +243,7 @@ namespace KNmBasliBD
             catch (System.ServiceModel.CommunicationException e)
             {
                 InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
-                object _ret_AS_GetParams = com.AS_GetParams(ProviderName, ref OwnerData);
-                return _ret_AS_GetParams;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
 
             }
             catch (System.TimeoutException e)
@@ -266,8 +260,7 @@ namespace KNmBasliBD
         {
             try
             {
-                object _ret_AS_RowRequest = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return _ret_AS_RowRequest;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException e)
             {
@@ -276,8 +269,7 @@ namespace KNmBasliBD
             catch (System.ServiceModel.CommunicationException e)
             {
                 InicializaServer();
-                object _ret_AS_RowRequest = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return _ret_AS_RowRequest;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.TimeoutException e)
             {
@@ -390,8 +382,7 @@ namespace KNmBasliBD
         {
             try
             {
-                DateTime pStFecha = com.BuscarFechaServidor();
-                return pStFecha;
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException e)
             {
@@ -470,8 +461,7 @@ namespace KNmBasliBD
             try
             {
                 object[] _pDataIN = (object[])pDataIN;
-                int pStSqlPrincipal = com.GenerarRMT(_pDataIN);
-                return pStSqlPrincipal;
+                return com.GenerarRMT(_pDataIN);
             }
             catch (System.ServiceModel.FaultException e)
             {
