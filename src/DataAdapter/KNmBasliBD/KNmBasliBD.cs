@@ -4,7 +4,6 @@ namespace KNmBasliBD
     using System.Runtime.InteropServices;
     using Midas;
     using KactusDiscovery;
-    using System.ServiceModel.Description;
     using System.ServiceModel;
 
 
@@ -95,7 +94,7 @@ namespace KNmBasliBD
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
                 object _ret_AS_ApplyUpdates = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -146,7 +145,7 @@ namespace KNmBasliBD
             {
                 throw new System.Runtime.InteropServices.COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 object _ret_AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _param, ref OwnerData);
@@ -154,7 +153,7 @@ namespace KNmBasliBD
                 return _ret_AS_GetRecords;
                 
             }
-            catch (System.TimeoutException e)
+            catch (System.TimeoutException)
             {
                 InicializaServer();
                 object _ret_AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _param, ref OwnerData);
@@ -187,7 +186,7 @@ namespace KNmBasliBD
             {
                 throw new System.Runtime.InteropServices.COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
                 return com.AS_DataRequest(ProviderName, _param);
@@ -214,7 +213,7 @@ namespace KNmBasliBD
             {
                 throw new System.Runtime.InteropServices.COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
                 return com.AS_GetProviderNames();
@@ -240,7 +239,7 @@ namespace KNmBasliBD
             {
                 throw new System.Runtime.InteropServices.COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -266,7 +265,7 @@ namespace KNmBasliBD
             {
                 throw new System.Runtime.InteropServices.COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -324,14 +323,14 @@ namespace KNmBasliBD
             }
             catch (System.ServiceModel.CommunicationException e)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = e.Message;
                 
                 return 1;
             }
             catch (System.TimeoutException e)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = e.Message;
                 return 1;
             }
@@ -522,7 +521,7 @@ namespace KNmBasliBD
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e)
+            catch (System.ServiceModel.CommunicationException)
             {
 
                     InicializaServer();//Reiniciar WCFHTTP en el conexiones caidas
